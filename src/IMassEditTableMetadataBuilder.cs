@@ -1,0 +1,7 @@
+namespace Lordetro.Em2s.Configuration.Services
+{
+    public interface IMassEditTableMetadataBuilder
+    {
+        void Configure(IMassEditionBuilderContext service);
+    }
+}
