@@ -1,4 +1,4 @@
-using RallavikSystems.Em2s;
+using FendaVia.Em2s;
 
 namespace Lordetro.Em2s.Configuration.Services
 {

@@ -1,4 +1,4 @@
-using RallavikSystems.Em2s;
+using FendaVia.Em2s;
 using System.Reflection;
 using System.Text;
 using System.Text.Json.Serialization;

@@ -1,4 +1,3 @@
-using FendaVia.Em2s.UseCaseDefinition;
 using System.Threading.Tasks;
 
 namespace Lordetro.Em2s.Configuration.Services

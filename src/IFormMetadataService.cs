@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.Immutable;
 using System.Collections.ObjectModel;
 using FendaVia.Em2s;
-using FendaVia.Em2s.Services;
 
 namespace Lordetro.Em2s.Configuration.Services
 {

@@ -1,7 +1,7 @@
 using System.Linq.Expressions;
 using Lordetro.Em2s.Configuration.Common;
-using RallavikSystems.Em2s;
-using RallavikSystems.Em2s.Metadata;
+using FendaVia.Em2s;
+using FendaVia.Em2s.Metadata;
 
 namespace Lordetro.Em2s.Configuration.Services
 {

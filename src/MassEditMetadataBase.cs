@@ -2,8 +2,8 @@ using System.Linq.Expressions;
 using System.Reflection;
 using System.Runtime.Serialization;
 using Lordetro.Em2s.Configuration.Common;
-using RallavikSystems.Em2s;
-using RallavikSystems.Em2s.Metadata;
+using FendaVia.Em2s;
+using FendaVia.Em2s.Metadata;
 
 namespace Lordetro.Em2s.Configuration.Services
 {

@@ -2,9 +2,9 @@ using System.Collections.ObjectModel;
 using System.Linq.Expressions;
 using System.Reflection;
 using System.Text.Json.Serialization;
-using RallavikSystems.Em2s;
+using FendaVia.Em2s;
 using Lordetro.Em2s.Configuration.Common;
-using RallavikSystems.Em2s.Metadata;
+using FendaVia.Em2s.Metadata;
 
 namespace Lordetro.Em2s.Configuration.Services
 {

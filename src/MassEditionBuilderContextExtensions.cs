@@ -1,6 +1,6 @@
 using System.Linq.Expressions;
-using RallavikSystems.Em2s;
-using RallavikSystems.Em2s.TimeSeries;
+using FendaVia.Em2s;
+using FendaVia.Em2s.TimeSeries;
 
 namespace Lordetro.Em2s.Configuration.Services
 {

@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.Diagnostics;
 using System.Diagnostics.Metrics;
 using FendaVia.Em2s;
 using FendaVia.Em2s.Configuration;
