@@ -1,11 +1,64 @@
 // Plays the host once: creates the library's classes, hands in what a host would, runs each job on
 // sample data and prints what comes back.
 using System.Diagnostics.Metrics;
+using System.Runtime.Serialization;
+using System.Text.Json;
 using FendaVia.Em2s;
 using FendaVia.Em2s.Configuration;
 using Lordetro.Em2s.Configuration.Services;
 using Lordetro.Em2s.Configuration.Services.Metrics;
 using Microsoft.Extensions.DependencyInjection;
+
+var json = new JsonSerializerOptions { WriteIndented = true };
+
+// Jobs 1 to 4: a provider's synchronization result, additional fields, log entries, and the snapshot.
+var pump = new Pump { Id = Guid.NewGuid(), Name = "P-101", Code = "PMP-101" };
+var valve = new Valve { Id = Guid.NewGuid(), Name = "V-7", Tag = "VLV-7" };
+VendorRecord[] vendorRecords = [new(pump.Id, "Acme Pumps"), new(valve.Id, "Valvco")];
+var result = AssetProviderSynchronizationResultBuilder.Create()
+    .WithAddedEntity(pump)
+    .WithUpdatedEntity(valve)
+    .WithDeletedEntity(Guid.NewGuid())
+    .ConfigureEntityAdditionalFields("code", LocalizableString.FromString("Code"), o => o
+        .Using<Pump>(p => p.Code)
+        .Using<Valve>(v => v.Tag))
+    .ConfigureEntityAdditionalFields("vendor", LocalizableString.FromString("Vendor"), o => o
+        .RegisterSourceSystemEntities<IEntityBase, VendorRecord>(vendorRecords, (e, r) => e.Id == r.AssetId)
+        .UsingSourceSystem<VendorRecord>(r => r.Vendor))
+    .ConfigureLogAdditionalField("line", LocalizableString.FromString("Source line"))
+    .AddLogEntry(Severity.Information, LocalizableString.FromString("Pump imported"), pump, o => o.HavingAdditionalFieldValue("line", "12"))
+    .AddLogEntry(Severity.Warning, LocalizableString.FromString("Valve tag changed"), valve.Id, valve.Name)
+    .AddLogEntry(Severity.Error, LocalizableString.FromString("Unknown asset skipped"), o => o.HavingAdditionalFieldValue("line", "40"))
+    .Build();
+
+Console.WriteLine("== Synchronization result (can synchronize: " + result.CanSynchronize + ")");
+Console.WriteLine("added: " + string.Join(", ", result.AddedEntities.Select(e => e.Name)));
+Console.WriteLine("updated: " + string.Join(", ", result.UpdatedEntities.Select(e => e.Name)));
+Console.WriteLine("deleted: " + string.Join(", ", result.DeletedEntities));
+var fields = result.AdditionalFieldsProvider;
+Console.WriteLine("entity fields: " + string.Join(", ", fields.GetAdditionalEntityFieldsDescriptors().Select(d => d.FieldId + " (" + d.DisplayName + ")")));
+Console.WriteLine("log fields: " + string.Join(", ", fields.GetAdditionalLogFieldsDescriptors().Select(d => d.FieldId + " (" + d.DisplayName + ")")));
+foreach (var entity in result.AddedEntities.Concat(result.UpdatedEntities))
+{
+    Console.WriteLine(entity.Name + ": " + string.Join(", ", fields.GetAdditionalEntityFieldsValues(entity).Select(v => v.FieldId + "=" + v.Value)));
+}
+foreach (var (severity, logs) in new[] { ("information", result.Informations), ("warning", result.Warnings), ("error", result.Errors) })
+{
+    foreach (var log in logs)
+    {
+        Console.WriteLine($"{severity}: {log.Message} [entity {log.EntityName ?? "-"}] " + string.Join(", ", log.AdditionalFieldValues.Select(v => v.FieldId + "=" + v.Value)));
+    }
+}
+
+var snapshot = new AssetSynchronizedEntityWithUpdatedProperties(pump.Id, "Pump", pump.Name, fields.GetAdditionalEntityFieldsValues(pump),
+    new[]
+    {
+        new EntityPropertyChange(new MemberPath([new MemberElementPath(typeof(Pump).GetProperty(nameof(Pump.Code)))]), "PMP-100", pump.Code),
+        new EntityPropertyChange(new MemberPath([new MemberElementPath(typeof(Pump).GetProperty(nameof(Pump.Levels)))]), new List<int> { 1 }, new List<int> { 1, 2 }),
+        new EntityPropertyChange(new MemberPath([new MemberElementPath(typeof(Pump).GetProperty(nameof(Pump.Label)))]), "old", "new"),
+    });
+Console.WriteLine("== Snapshot entity");
+Console.WriteLine(JsonSerializer.Serialize(snapshot, json));
 
 // Job 9: configuration tool metrics per user.
 using (var services = new ServiceCollection().AddMetrics().BuildServiceProvider())
@@ -38,3 +91,22 @@ using (var services = new ServiceCollection().AddMetrics().BuildServiceProvider(
     listener.Start();
     listener.RecordObservableInstruments();
 }
+
+public class Pump : EntityBase
+{
+    [DataMember]
+    public string Code { get; set; }
+
+    [DataMember]
+    public List<int> Levels { get; set; }
+
+    public string Label => Name + " / " + Code;
+}
+
+public class Valve : EntityBase
+{
+    [DataMember]
+    public string Tag { get; set; }
+}
+
+public record VendorRecord(Guid AssetId, string Vendor);

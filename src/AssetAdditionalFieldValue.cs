@@ -1,3 +1,5 @@
+using System.Text.Json.Serialization;
+
 namespace Lordetro.Em2s.Configuration.Services
 {
     /// <summary>
@@ -9,6 +11,7 @@ namespace Lordetro.Em2s.Configuration.Services
         {
         }
 
+        [JsonConstructor]
         public AssetAdditionalFieldValue(string fieldId, string value)
         {
             FieldId = fieldId;

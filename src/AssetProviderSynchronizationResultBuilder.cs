@@ -131,9 +131,8 @@ public sealed class AssetProviderSynchronizationResultBuilder
 
     private IAssetAdditionalFieldsProvider BuildEntityAdditionalFieldsProvider()
     {
-        // With no entity fields configured, log field descriptors are dropped too, because the
-        // dummy provider reports none.
-        if (entityFieldsBuilders.Count < 1)
+        // The empty provider serves only when neither entity nor log fields are configured.
+        if (entityFieldsBuilders.Count < 1 && logFields.Count < 1)
         {
             return DummyAssetAdditionalFieldsProvider.Instance;
         }
