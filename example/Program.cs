@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 using System.Text.Json;
 using FendaVia.Em2s;
 using FendaVia.Em2s.Configuration;
+using FendaVia.Em2s.Metadata;
 using Lordetro.Em2s.Configuration.Services;
 using Lordetro.Em2s.Configuration.Services.Metrics;
 using Microsoft.Extensions.DependencyInjection;
@@ -60,6 +61,12 @@ var snapshot = new AssetSynchronizedEntityWithUpdatedProperties(pump.Id, "Pump",
 Console.WriteLine("== Snapshot entity");
 Console.WriteLine(JsonSerializer.Serialize(snapshot, json));
 
+// Job 5: form metadata declared by a module and exported in client shape.
+var formService = new FormMetadataService(new DataContractModelMetadata());
+new PumpForms().Configure(formService);
+Console.WriteLine("== Form metadata");
+Console.WriteLine(JsonSerializer.Serialize(formService.ExportMetadata(), json));
+
 // Job 9: configuration tool metrics per user.
 using (var services = new ServiceCollection().AddMetrics().BuildServiceProvider())
 {
@@ -92,6 +99,23 @@ using (var services = new ServiceCollection().AddMetrics().BuildServiceProvider(
     listener.RecordObservableInstruments();
 }
 
+public class PumpForms : IFormMetadataBuilder
+{
+    public void Configure(IFormMetadataService service)
+    {
+        service.ForType<Pump>()
+            .ShowRequired(p => p.Code, order: 1)
+            .BeginGroup("Operation")
+            .BeginSection("Levels", isCollapsed: true)
+            .Show(p => p.Levels)
+            .EndSection()
+            .EndGroup()
+            .Hide(p => p.Label)
+            .ShowRemainingFields();
+    }
+}
+
+[DataContract(Namespace = "Plant")]
 public class Pump : EntityBase
 {
     [DataMember]

@@ -51,12 +51,11 @@ public class BaseFormMetadataBuilder
                                                                .RecursiveSelect(t => t.Items)
                                                                .OfType<FormMetadataField>()
                                                                .ToList();
-        // The type name passed here comes from the tuple itself, not from the property's type.
         GetAllProperties(formMetadata.Type)
-           .Select(prop => GetMemberNames(formMetadata.Type, prop))
+           .Select(prop => (names: GetMemberNames(formMetadata.Type, prop), prop.PropertyType))
            .ToList()
-           .Where(property => !allDeclaredItems.Any(d => d.Name.Equals(property.propertyName, StringComparison.InvariantCultureIgnoreCase)))
-           .ForEach(property => CreateItem(property.propertyName, property.associatedDisplayName, property.GetType().FullName, showInAdvancedSection: IsDeclaringAdvancedSection, isRequired: property.isRequired));
+           .Where(property => !allDeclaredItems.Any(d => d.Name.Equals(property.names.propertyName, StringComparison.InvariantCultureIgnoreCase)))
+           .ForEach(property => CreateItem(property.names.propertyName, property.names.associatedDisplayName, property.PropertyType.FullName, showInAdvancedSection: IsDeclaringAdvancedSection, isRequired: property.names.isRequired));
 
         return this;
     }
@@ -296,8 +295,6 @@ public class BaseFormMetadataBuilder
         field.WrapHeaderText = wrapHeaderText;
         field.Color = color;
 
-        // The field is added again on every call, so the same name declared twice shows up twice
-        // in the container.
         AddItemToCurrentContainer(field);
 
         return this;
@@ -332,15 +329,15 @@ public class BaseFormMetadataBuilder
                    .Where(p => p.GetMethod?.IsPublic ?? false);
     }
 
+    /// <summary>
+    /// An item already in the current container is not added again.
+    /// </summary>
     private void AddItemToCurrentContainer(FormMetadataItem item)
     {
-        if (formMetadataContainers.Count > 0)
+        var items = formMetadataContainers.Count > 0 ? formMetadataContainers.Peek().Items : formMetadata.Items;
+        if (!items.Contains(item))
         {
-            formMetadataContainers.Peek().Items.Add(item);
-        }
-        else
-        {
-            formMetadata.Items.Add(item);
+            items.Add(item);
         }
     }
 
