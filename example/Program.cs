@@ -7,8 +7,13 @@ using FendaVia.Em2s;
 using FendaVia.Em2s.Configuration;
 using FendaVia.Em2s.Metadata;
 using Lordetro.Em2s.Configuration.Services;
+using Lordetro.Em2s.Configuration.Services.ConfigurationTree;
+using Lordetro.Em2s.Configuration.Services.ConfigurationTree.Serialization;
 using Lordetro.Em2s.Configuration.Services.Metrics;
 using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+using JsonSerializer = System.Text.Json.JsonSerializer;
 
 var json = new JsonSerializerOptions { WriteIndented = true };
 
@@ -67,6 +72,35 @@ new PumpForms().Configure(formService);
 Console.WriteLine("== Form metadata");
 Console.WriteLine(JsonSerializer.Serialize(formService.ExportMetadata(), json));
 
+// Jobs 6 and 7: the configuration tree, its hierarchy rules and icons.
+var treeService = new ConfigurationTreeService();
+new PlantTree(pump.Id).Configure(treeService);
+treeService.LoadJson($$"""
+    [{ "type": 0, "id": "{{Guid.NewGuid()}}", "name": "Imported", "displayName": "Imported from JSON",
+       "children": [{ "type": 2, "id": "{{Guid.NewGuid()}}", "name": "P-900", "typeName": "Plant.Pump", "mnemonic": "P" }] }]
+    """);
+var treeJson = new JsonSerializerSettings
+{
+    ContractResolver = new CamelCasePropertyNamesContractResolver(),
+    NullValueHandling = NullValueHandling.Ignore,
+    Formatting = Formatting.Indented
+};
+foreach (string[] roles in new[] { new[] { "operator" }, new[] { "operator", "admin" } })
+{
+    Console.WriteLine("== Root nodes for roles " + string.Join(", ", roles));
+    Console.WriteLine(JsonConvert.SerializeObject(treeService.GetRootNodes(roles).ToDto(), treeJson));
+}
+Console.WriteLine("== Search for valves: " + string.Join(", ", treeService.SearchNode<EntityNode>(n => n.TypeName == "Plant.Valve").Select(n => n.Name)));
+Console.WriteLine("== Entity nodes of P-101");
+foreach (var node in treeService.GetEntityNodes(new EntityNodeQuery { ParentId = pump.Id }))
+{
+    Console.WriteLine(node.DisplayName ?? node.Name);
+    node.Children.ForEach(child => Console.WriteLine("  " + child.Name));
+}
+Console.WriteLine("== Hierarchy rules");
+Console.WriteLine(JsonConvert.SerializeObject(treeService.ExportHierarchyRules(), treeJson));
+Console.WriteLine("icon of P-101: " + treeService.GetIconCssClass(pump));
+
 // Job 9: configuration tool metrics per user.
 using (var services = new ServiceCollection().AddMetrics().BuildServiceProvider())
 {
@@ -115,6 +149,23 @@ public class PumpForms : IFormMetadataBuilder
     }
 }
 
+public class PlantTree(Guid pumpId) : IConfigurationTreeServiceBuilder
+{
+    public void Configure(IConfigurationTreeService service)
+    {
+        var plantId = Guid.NewGuid();
+        service.AddNode(NodeContainerNode.Create().WithId(plantId).WithName("Plant").Build());
+        service.AddNode(NodeContainerNode.Create().WithName("Settings").WithAccessRequiredRole("admin").Build());
+        service.AddNode(EntityContainerNode.Create<Pump>().WithName("Pumps")
+            .WithChild(EntityNode.Create().WithTypeName("Plant.Pump").WithId(pumpId).WithName("P-101").Build())
+            .WithChild(EntityNode.Create().WithTypeName("Plant.Valve").WithOwnerId(pumpId).WithName("V-7").Build())
+            .WithChild(EntityNode.Create().WithTypeName("Plant.Valve").WithOwnerId(pumpId).WithName("V-8").Build())
+            .Build(), plantId);
+        service.HierarchyForType<Pump>().AddChildInHierarchyAsFolder<Valve>(LocalizableString.FromString("Valves"));
+        service.RegisterIconCssClass(typeof(Pump), "icon-pump");
+    }
+}
+
 [DataContract(Namespace = "Plant")]
 public class Pump : EntityBase
 {
@@ -127,6 +178,7 @@ public class Pump : EntityBase
     public string Label => Name + " / " + Code;
 }
 
+[DataContract(Namespace = "Plant")]
 public class Valve : EntityBase
 {
     [DataMember]

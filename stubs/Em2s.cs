@@ -1,6 +1,8 @@
 // Stand-in for the Em2s platform SDK (FendaVia.Em2s): only the members that the library calls,
 // each computing from its inputs. It is not the platform's own code.
 using System.Collections;
+using System.ComponentModel;
+using System.Globalization;
 using System.Reflection;
 using System.Text.Json;
 using System.Text.Json.Serialization;
@@ -9,6 +11,7 @@ namespace FendaVia.Em2s;
 
 /// <summary>A text shown to users. JSON holds it as a plain string.</summary>
 [JsonConverter(typeof(LocalizableStringJsonConverter))]
+[TypeConverter(typeof(LocalizableStringTypeConverter))]
 public class LocalizableString
 {
     private readonly string value;
@@ -22,9 +25,6 @@ public class LocalizableString
 
     public static implicit operator string(LocalizableString localizableString) => localizableString?.value;
 
-    /// <summary>Lets Newtonsoft.Json read a JSON string into a LocalizableString.</summary>
-    public static implicit operator LocalizableString(string value) => FromString(value);
-
     public override string ToString() => value;
 }
 
@@ -35,6 +35,19 @@ public class LocalizableStringJsonConverter : JsonConverter<LocalizableString>
 
     public override void Write(Utf8JsonWriter writer, LocalizableString value, JsonSerializerOptions options)
         => writer.WriteStringValue((string)value);
+}
+
+/// <summary>Lets Newtonsoft.Json read and write a LocalizableString as a string.</summary>
+public class LocalizableStringTypeConverter : TypeConverter
+{
+    public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+        => sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+
+    public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+        => value is string text ? LocalizableString.FromString(text) : base.ConvertFrom(context, culture, value);
+
+    public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
+        => destinationType == typeof(string) ? (string)(LocalizableString)value : base.ConvertTo(context, culture, value, destinationType);
 }
 
 public static class ValidationHelper

@@ -119,7 +119,7 @@ namespace Lordetro.Em2s.Configuration.Services.ConfigurationTree.Serialization
 
         /// <inheritdoc />
         [DataMember]
-        public string Mnemonic { get; }
+        public string Mnemonic { get; set; }
 
         /// <inheritdoc />
         IReadOnlyList<string> ITreeNode.AccessRequiredRoles => new ReadOnlyCollection<string>(AccessRequiredRoles ?? Array.Empty<string>());
