@@ -6,6 +6,7 @@ using System.Text.Json;
 using FendaVia.Em2s;
 using FendaVia.Em2s.Configuration;
 using FendaVia.Em2s.Metadata;
+using FendaVia.Em2s.TimeSeries;
 using Lordetro.Em2s.Configuration.Services;
 using Lordetro.Em2s.Configuration.Services.ConfigurationTree;
 using Lordetro.Em2s.Configuration.Services.ConfigurationTree.Serialization;
@@ -101,6 +102,12 @@ Console.WriteLine("== Hierarchy rules");
 Console.WriteLine(JsonConvert.SerializeObject(treeService.ExportHierarchyRules(), treeJson));
 Console.WriteLine("icon of P-101: " + treeService.GetIconCssClass(pump));
 
+// Job 8: mass edit configuration.
+var massEdit = new MassEditionBuilderContext(new DataContractModelMetadata());
+new PumpMassEdit().Configure(massEdit);
+Console.WriteLine("== Mass edit configuration");
+Console.WriteLine(JsonSerializer.Serialize(massEdit.GetConfiguration(), json));
+
 // Job 9: configuration tool metrics per user.
 using (var services = new ServiceCollection().AddMetrics().BuildServiceProvider())
 {
@@ -164,6 +171,26 @@ public class PlantTree(Guid pumpId) : IConfigurationTreeServiceBuilder
         service.HierarchyForType<Pump>().AddChildInHierarchyAsFolder<Valve>(LocalizableString.FromString("Valves"));
         service.RegisterIconCssClass(typeof(Pump), "icon-pump");
     }
+}
+
+public class PumpMassEdit : IMassEditTableMetadataBuilder
+{
+    public void Configure(IMassEditionBuilderContext service)
+    {
+        service.AddEntityView<Pump>(enableEntityCreation: true)
+            .Add(p => p.Code, required: true)
+            .Add(p => p.Levels, displayName: LocalizableString.FromString("Levels (m)"))
+            .Add(p => p.Name, readOnly: true);
+        service.AddTimeSeriesView<FlowMeter>().Add(m => m.Name);
+        service.AddSourceFilter<FlowMeter>();
+        service.AddObjectColumnConverter<Valve>().Add(v => v.Tag, required: true);
+    }
+}
+
+[DataContract(Namespace = "Plant")]
+[LocalizableDisplayName("Flow meter")]
+public class FlowMeter : EntityBase, ITimeSeriesSource
+{
 }
 
 [DataContract(Namespace = "Plant")]

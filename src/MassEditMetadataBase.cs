@@ -104,11 +104,11 @@ namespace Lordetro.Em2s.Configuration.Services
         protected string GetDataMemberName(PropertyInfo propertyInfo)
         {
             var name = propertyInfo.Name;
-            // The first named argument of a DataMember attribute is taken as the name, which
-            // assumes that argument is Name; an attribute with no named arguments is ignored.
+            // The Name argument of a DataMember attribute is taken as the name; an attribute
+            // without it is ignored.
             var dataMemberName = propertyInfo.CustomAttributes
                                    .Where(a => a.AttributeType.Equals(typeof(DataMemberAttribute)) && a.NamedArguments.Count > 0)
-                                   .Select(a => a.NamedArguments.First().TypedValue.Value.ToString())
+                                   .Select(a => a.NamedArguments.FirstOrDefault(n => n.MemberName == nameof(DataMemberAttribute.Name)).TypedValue.Value?.ToString())
                                    .FirstOrDefault();
             // An empty alias falls back to the property name.
             if (!String.IsNullOrEmpty(dataMemberName))
