@@ -99,7 +99,7 @@ namespace Lordetro.Em2s.Configuration.Services.ConfigurationTree
             }
 
             string parentTypeName = AllNodes().OfType<EntityNode>().FirstOrDefault(n => n.Id == query.ParentId)?.TypeName;
-            var folders = hierarchy.Where(h => MetadataHelper.GetDataContractFullName(h.Key) == parentTypeName)
+            var folders = hierarchy.Where(h => parentTypeName != null && MetadataHelper.GetDataContractFullName(h.Key) == parentTypeName)
                 .SelectMany(h => h.Value)
                 .Where(child => child.Value != null)
                 .Select(child => (typeName: MetadataHelper.GetDataContractFullName(child.Key), displayName: child.Value))
