@@ -122,10 +122,13 @@ namespace Lordetro.Em2s.Configuration.Services.ConfigurationTree
         {
             ValidationHelper.IsNotNull(query, nameof(query));
             string[] attributes = query.Attributes?.Length > 0 ? query.Attributes : new[] { nameof(TreeNode.Name) };
+            var properties = attributes
+                .Select(a => typeof(EntityNode).GetProperty(a, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase))
+                .Where(p => p != null)
+                .ToList();
             return AllNodes().OfType<EntityNode>()
                 .Where(n => query.Types == null || query.Types.Contains(n.TypeName))
-                .Where(n => attributes.Any(a => typeof(EntityNode).GetProperty(a, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase)?
-                    .GetValue(n)?.ToString()?.Contains(query.Keywords ?? string.Empty, StringComparison.OrdinalIgnoreCase) == true))
+                .Where(n => properties.Any(p => p.GetValue(n)?.ToString()?.Contains(query.Keywords ?? string.Empty, StringComparison.OrdinalIgnoreCase) == true))
                 .ToList<TreeNode>();
         }
 
