@@ -15,11 +15,12 @@ internal class TypeHierarchyMetadataBuilder<T> : HierarchyMetadataBuilder<T> whe
         this.allowedChildren = allowedChildren;
     }
 
+    /// <summary>
+    /// A child outside any folder is recorded with a null folder display name.
+    /// </summary>
     public override HierarchyMetadataBuilder<T> AddChildInHierarchy(Type t)
     {
-        ValidationHelper.IsNotNull(t, nameof(t));
-        allowedChildren[t] = null;
-        return this;
+        return AddChildInHierarchyAsFolder(t, null);
     }
 
     public override HierarchyMetadataBuilder<T> AddChildInHierarchyAsFolder(Type t, LocalizableString folderDisplayName)
