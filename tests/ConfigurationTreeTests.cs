@@ -2,6 +2,7 @@ using System.Runtime.Serialization;
 using FendaVia.Em2s;
 using Lordetro.Em2s.Configuration.Services.ConfigurationTree;
 using Lordetro.Em2s.Configuration.Services.ConfigurationTree.Abstraction;
+using Lordetro.Em2s.Configuration.Services.ConfigurationTree.Serialization;
 
 namespace Lordetro.Em2s.Configuration.Services.Tests;
 
@@ -73,6 +74,12 @@ public class ConfigurationTreeTests
         Assert.Equal(("Imported", "Imported nodes", "I"), (imported.Name, (string)imported.DisplayName, imported.Mnemonic));
         var child = Assert.IsType<EntityNode>(Assert.Single(imported.Children));
         Assert.Equal(("X-1", "Plant.Motor", "X"), (child.Name, child.TypeName, child.Mnemonic));
+    }
+
+    [Fact]
+    public void NodeContainerTransferNode_HasItsContractName()
+    {
+        Assert.Equal("NodeContainerNode", new XsdDataContractExporter().GetSchemaTypeName(typeof(NodeContainerNodeDto)).Name);
     }
 
     [Fact]

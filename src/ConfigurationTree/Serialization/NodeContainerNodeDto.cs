@@ -9,6 +9,7 @@ namespace Lordetro.Em2s.Configuration.Services.ConfigurationTree.Serialization
     /// container data.
     /// </summary>
     [JsonSchema(Name = "NodeContainerNode")]
+    [DataContract(Name = "NodeContainerNode")]
     public class NodeContainerNodeDto : ContainerTreeNodeDto, INodeContainerNode
     {
         public NodeContainerNodeDto()
