@@ -138,7 +138,7 @@ public class AssetSynchronizedEntityPropertyChange
         }
 
         // Remove the trailing ", " if the collection was not empty
-        if (stringBuilder.Length > 2)
+        if (stringBuilder.Length >= 2)
             stringBuilder.Remove(stringBuilder.Length - 2, 2);
 
         return stringBuilder.ToString();
