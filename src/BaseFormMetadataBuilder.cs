@@ -102,10 +102,7 @@ public class BaseFormMetadataBuilder
             throw new ArgumentException("Cannot find " + propertyName + " in type " + formMetadata.Type.FullName);
         }
 
-        (string propertyName, LocalizableString associatedDisplayName, bool isRequired) names = GetMemberNames(formMetadata.Type, propertyInfo);
-        string               name                          = names.propertyName;
-        LocalizableString    displayNameFromMemberMetadata = names.associatedDisplayName;
-        bool                 isRequiredByEntity            = names.isRequired;
+        (string name, LocalizableString displayNameFromMemberMetadata, bool isRequiredByEntity) = GetMemberNames(formMetadata.Type, propertyInfo);
 
         // Required can only be added here, never removed. A Required attribute on the member or on
         // its linked member always wins over isRequired false.

@@ -63,10 +63,7 @@ public class FormMetadataBuilder<T> : BaseFormMetadataBuilder where T : class
             return this;
         }
 
-        (string propertyName, LocalizableString associatedDisplayName, bool isRequired) name = GetMemberNames(typeof(T), memberExpression.Member);
-        string             propertyName                  = name.propertyName;
-        LocalizableString  displayNameFromMemberMetadata = name.associatedDisplayName;
-        bool               isRequiredByEntity            = name.isRequired;
+        (string propertyName, LocalizableString displayNameFromMemberMetadata, bool isRequiredByEntity) = GetMemberNames(typeof(T), memberExpression.Member);
 
         isRequired |= isRequiredByEntity;
         // The type recorded is the member expression's static type, not the declaring property's
@@ -95,10 +92,7 @@ public class FormMetadataBuilder<T> : BaseFormMetadataBuilder where T : class
             return this;
         }
 
-        (string propertyName, LocalizableString associatedDisplayName, bool isRequired) name = GetMemberNames(typeof(T), memberExpression.Member);
-        string             propertyName                  = name.propertyName;
-        LocalizableString  displayNameFromMemberMetadata = name.associatedDisplayName;
-        var                isRequiredByEntity            = name.isRequired;
+        (string propertyName, LocalizableString displayNameFromMemberMetadata, bool isRequiredByEntity) = GetMemberNames(typeof(T), memberExpression.Member);
 
         isRequired |= isRequiredByEntity;
         CreateItem(propertyName, displayName ?? displayNameFromMemberMetadata, memberExpression.Type.FullName, order, isReadonly, isCollectionReadonly, IsDeclaringAdvancedSection, true, displayFormat, isRequired, false, true);

@@ -24,7 +24,6 @@ public class EntityNode : TreeNode, IEntityNode
     /// </summary>
     public EntityNodeBuilder Clone()
     {
-        EntityNodeBuilder builder = new EntityNodeBuilder(this);
-        return builder;
+        return new EntityNodeBuilder(this);
     }
 }
