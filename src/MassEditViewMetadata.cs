@@ -19,7 +19,7 @@ namespace Lordetro.Em2s.Configuration.Services
             this.EnableEntityCreation = enableEntityCreation;
             // Null when the view has no filter, so no filter name is set.
             this.FilterTypeName = filterType?.ToString().ToLowerInvariant();
-            this.RowConverterName = rowConverterName?.ToString().ToLowerInvariant();
+            this.RowConverterName = rowConverterName?.ToLowerInvariant();
             if (objectType is TypeMetadata metadata)
             {
                 // Only full TypeMetadata carries a display name; other metadata kinds leave Name

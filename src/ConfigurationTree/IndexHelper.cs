@@ -1,6 +1,3 @@
-using System.ComponentModel.DataAnnotations;
-using System.Linq.Expressions;
-
 namespace Lordetro.Em2s.Configuration.Services.ConfigurationTree;
 
 public static class IndexHelper
@@ -14,6 +11,6 @@ public static class IndexHelper
         int min,
         int max)
     {
-        return Math.Max(val1: min, val2: Math.Min(val1: max, val2: value));
+        return Math.Max(min, Math.Min(max, value));
     }
 }

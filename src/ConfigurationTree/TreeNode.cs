@@ -55,10 +55,7 @@ public abstract class TreeNode : ITreeNode
     /// </summary>
     public string FullName { get; internal set; } = default!;
 
-    /// <summary>
-    /// default! here means false.
-    /// </summary>
-    public bool ShowInAdvancedSection { get; internal set; } = default!;
+    public bool ShowInAdvancedSection { get; internal set; }
     public string Mnemonic { get; internal set; } = default!;
 
     public abstract TreeNodeType Type { get; }

@@ -2,6 +2,7 @@ using NJsonSchema.Annotations;
 using FendaVia.Em2s;
 using Lordetro.Em2s.Configuration.Services.ConfigurationTree.Abstraction;
 using System;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.Serialization;
 
@@ -47,6 +48,6 @@ namespace Lordetro.Em2s.Configuration.Services.ConfigurationTree.Serialization
         /// The interface view wraps the array read-only. If the property was set to null after
         /// construction, readers get an empty list instead.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<string> IEntityContainerNode.EntityTypes => new System.Collections.ObjectModel.ReadOnlyCollection<string>(this.EntityTypes ?? System.Array.Empty<string>());
+        IReadOnlyList<string> IEntityContainerNode.EntityTypes => new ReadOnlyCollection<string>(EntityTypes ?? Array.Empty<string>());
     }
 }
