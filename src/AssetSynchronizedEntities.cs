@@ -72,7 +72,7 @@ public class AssetSynchronizedEntityPropertyChange
     {
         PropertyName = propertyChange.MemberPath.ToString();
         // For a read-only property only the name is recorded, and OldValue and NewValue stay null.
-        IsReadOnly = SetIsReadOnly(propertyChange.MemberPath);
+        IsReadOnly = IsReadOnlyMember(propertyChange.MemberPath);
         if (IsReadOnly) return;
         OldValue = FormatValue(propertyChange.OldValue);
         NewValue = FormatValue(propertyChange.NewValue);
@@ -144,7 +144,7 @@ public class AssetSynchronizedEntityPropertyChange
         return stringBuilder.ToString();
     }
 
-    private static bool SetIsReadOnly(MemberPath memberPath)
+    private static bool IsReadOnlyMember(MemberPath memberPath)
     {
         // A change counts as read-only only when the path ends in a property that has no
         // DataMember attribute. Any other path is treated as writable.

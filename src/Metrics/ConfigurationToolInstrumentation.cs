@@ -30,9 +30,9 @@ public class ConfigurationToolInstrumentation
     private readonly ConcurrentDictionary<string, Measurement<int>> errorsCounts = new();
     private readonly ConcurrentDictionary<string, Measurement<int>> warningCounts = new();
 
-    public ConfigurationToolInstrumentation(IMeterFactory meterfactory)
+    public ConfigurationToolInstrumentation(IMeterFactory meterFactory)
     {
-        var meter = meterfactory.Create(name: MeterName);
+        var meter = meterFactory.Create(name: MeterName);
         // The callback returns the live dictionary values, so a collection reports every user that
         // has ever applied a version, one measurement per user.
         configurationVersionAppDurationGauge = meter.CreateObservableGauge(ConfigurationVersionAppDurationGaugeName, () => configurationVersionDuration.Values, unit: "ms", description: "Total duration of configuration version application.");
@@ -52,8 +52,8 @@ public class ConfigurationToolInstrumentation
         int errorsCount = GetResultCount(results, ObjectValidationErrorType.Error);
 
         SetConfigurationVersionDuration(username, duration);
-        IncrementErrorCounter(username, errorsCount);
-        IncrementWarningCounter(username, warningsCount);
+        SetErrorCount(username, errorsCount);
+        SetWarningCount(username, warningsCount);
     }
 
     private void SetConfigurationVersionDuration(string username, double duration)
@@ -64,7 +64,7 @@ public class ConfigurationToolInstrumentation
         configurationVersionDuration.AddOrUpdate(username, addValue: measurement, updateValueFactory: (_, _) => measurement);
     }
 
-    private void IncrementErrorCounter(string username, int errorsNumber)
+    private void SetErrorCount(string username, int errorsNumber)
     {
         Measurement<int> measurement = CreateMeasurement(errorsNumber, username);
         // Overwrites the previous count rather than adding to it. Example: 3 errors followed by 1
@@ -74,7 +74,7 @@ public class ConfigurationToolInstrumentation
                                  updateValueFactory: (_, _) => measurement);
     }
 
-    private void IncrementWarningCounter(string username, int warningsNumber)
+    private void SetWarningCount(string username, int warningsNumber)
     {
         Measurement<int> measurement = CreateMeasurement(warningsNumber, username);
         warningCounts.AddOrUpdate(username,
