@@ -112,7 +112,7 @@ public sealed class AssetProviderSynchronizationResultBuilder
     public AssetProviderSynchronizationResult Build()
     {
         var additionalFieldsProvider = BuildEntityAdditionalFieldsProvider();
-        // These queries are deferred, so GetLog runs when the result enumerates them, not here.
+        // The result copies these queries, so GetLog runs here, during Build.
         var warningLogMessages = logs
             .Where(l => l.Severity == Severity.Warning)
             .Select(l => l.GetLog());
@@ -123,8 +123,8 @@ public sealed class AssetProviderSynchronizationResultBuilder
             .Where(l => l.Severity == Severity.Information)
             .Select(l => l.GetLog());
 
-        // The live entity lists are passed on, so calls made on this builder after Build may show
-        // up in the result.
+        // The result copies the entity lists, so calls made on this builder after Build do not show
+        // up in it.
         return new AssetProviderSynchronizationResult(addedEntities, deletedEntities, updatedEntities, warningLogMessages, errorLogMessages, infoLogMessages,
             canSynchronize, additionalFieldsProvider);
     }
