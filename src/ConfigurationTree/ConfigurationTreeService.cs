@@ -5,6 +5,7 @@ using Lordetro.Em2s.Configuration.Services.ConfigurationTree.Serialization;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace Lordetro.Em2s.Configuration.Services.ConfigurationTree
 {
@@ -123,7 +124,7 @@ namespace Lordetro.Em2s.Configuration.Services.ConfigurationTree
             ValidationHelper.IsNotNull(query, nameof(query));
             string[] attributes = query.Attributes?.Length > 0 ? query.Attributes : new[] { nameof(TreeNode.Name) };
             var properties = attributes
-                .Select(a => typeof(EntityNode).GetProperty(a, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase))
+                .Select(a => typeof(EntityNode).GetProperty(a, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase))
                 .Where(p => p != null)
                 .ToList();
             return AllNodes().OfType<EntityNode>()

@@ -3,8 +3,6 @@ using Lordetro.Em2s.Configuration.Services.ConfigurationTree.Abstraction;
 using System;
 using System.Collections.Generic;
 
-using IEntityNode = Lordetro.Em2s.Configuration.Services.ConfigurationTree.Abstraction.IEntityNode;
-
 namespace Lordetro.Em2s.Configuration.Services.ConfigurationTree.Serialization
 {
     /// <summary>
