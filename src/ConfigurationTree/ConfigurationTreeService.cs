@@ -90,7 +90,8 @@ namespace Lordetro.Em2s.Configuration.Services.ConfigurationTree
         public IReadOnlyList<TreeNode> GetEntityNodes(EntityNodeQuery query)
         {
             ValidationHelper.IsNotNull(query, nameof(query));
-            List<EntityNode> nodes = AllNodes().OfType<EntityNode>()
+            List<EntityNode> entityNodes = AllNodes().OfType<EntityNode>().ToList();
+            List<EntityNode> nodes = entityNodes
                 .Where(n => query.EntityTypes == null || query.EntityTypes.Contains(n.TypeName))
                 .Where(n => query.ParentId == null || n.OwnerId == query.ParentId)
                 .ToList();
@@ -99,7 +100,7 @@ namespace Lordetro.Em2s.Configuration.Services.ConfigurationTree
                 return nodes;
             }
 
-            string parentTypeName = AllNodes().OfType<EntityNode>().FirstOrDefault(n => n.Id == query.ParentId)?.TypeName;
+            string parentTypeName = entityNodes.FirstOrDefault(n => n.Id == query.ParentId)?.TypeName;
             var folders = hierarchy.Where(h => parentTypeName != null && MetadataHelper.GetDataContractFullName(h.Key) == parentTypeName)
                 .SelectMany(h => h.Value)
                 .Where(child => child.Value != null)
